@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using PbtASystem.Components;
-using PbtASystem.Components.DebtViewer;
+using static PbtASystem.Components.DebtViewer;
 using PbtASystem.PbtASupport;
 using PbtASystem.Services;
 using System.Text.Json;
