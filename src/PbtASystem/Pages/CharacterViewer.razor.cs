@@ -123,6 +123,12 @@ namespace PbtASystem.Pages
                     builder.AddAttribute(56, Scope);
                     builder.AddMarkupContent(57, "<i class=\"bi bi-pencil Edit\" b-wk3vcocfr2></i>");
                     builder.CloseElement();
+                    builder.OpenElement(256, "div");
+                    builder.AddAttribute(257, "class", "ImageButton");
+                    builder.AddAttribute(258, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Delete));
+                    builder.AddAttribute(259, Scope);
+                    builder.AddMarkupContent(260, "<i class=\"bi bi-trash\" b-wk3vcocfr2></i>");
+                    builder.CloseElement();
                     builder.CloseElement();
                     builder.AddMarkupContent(58, "\r\n\t\t\t\t\t\t\t\t\t\t\t");
                     builder.OpenElement(59, "div");

@@ -1,0 +1,44 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
+using PbtASystem.Services;
+
+namespace PbtASystem.Pages
+{
+	public partial class Index
+	{
+		[Inject] private IJSRuntime JS { get; set; }
+		[Inject] private FirebaseData Data { get; set; }
+		[Inject] private FirebaseAuth Auth { get; set; }
+		[Inject] private FirebaseMessaging Msgs { get; set; }
+
+		private enum Tabs
+		{
+			Meta,
+			Sheet,
+			Moves,
+			Campaign
+		}
+
+		private Tabs Tab = Tabs.Meta;
+
+		protected override async Task OnAfterRenderAsync(bool firstRender)
+		{
+			if (firstRender)
+			{
+				await Connectors.SetConnectors(JS, Data, Auth);
+				if (await Data.CheckIfNeedToLoad())
+				{
+					StateHasChanged();
+				}
+				await Msgs.CheckIfReConnnectionNeeded();
+			}
+		}
+
+		private void GoToCampaign()
+		{
+			Data.CurrentCharacter = Data.PlayerCharacter;
+			Data.CurrentFaction = null;
+			Tab = Tabs.Campaign;
+		}
+	}
+}
