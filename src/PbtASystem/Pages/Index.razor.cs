@@ -20,16 +20,16 @@ namespace PbtASystem.Pages
 		}
 
 		private Tabs Tab = Tabs.Meta;
+		private bool IsLoaded;
 
 		protected override async Task OnAfterRenderAsync(bool firstRender)
 		{
 			if (firstRender)
 			{
 				await Connectors.SetConnectors(JS, Data, Auth);
-				if (await Data.CheckIfNeedToLoad())
-				{
-					StateHasChanged();
-				}
+				await Data.CheckIfNeedToLoad();
+				IsLoaded = true;
+				StateHasChanged();
 				await Msgs.CheckIfReConnnectionNeeded();
 			}
 		}
