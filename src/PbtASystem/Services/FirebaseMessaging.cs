@@ -14,6 +14,7 @@ namespace PbtASystem.Services
 		private readonly IToastService Toaster;
 		private readonly USMovesService Moves;
 		private Task Connecting;
+		private SynchronizationContext Context;
 
 		public event EventHandler<RollMessage> NewRoll;
 
@@ -25,7 +26,8 @@ namespace PbtASystem.Services
 			Moves = moves;
 			Client.ApplicationMessageReceivedAsync += e =>
 			{
-				Received(JsonSerializer.Deserialize<TextMessage>(e.ApplicationMessage.ConvertPayloadToString()));
+				var msg = JsonSerializer.Deserialize<TextMessage>(e.ApplicationMessage.ConvertPayloadToString());
+				if (Context == null) Received(msg); else Context.Post(_ => Received(msg), null);
 				return Task.CompletedTask;
 			};
 		}
@@ -34,6 +36,8 @@ namespace PbtASystem.Services
 		{
 			if (Connecting == null || (Connecting.IsCompleted && !Client.IsConnected))
 			{
+				// the pages' handlers of received messages run where the pages run
+				Context = SynchronizationContext.Current;
 				Connecting = Connect();
 			}
 			await Connecting;

@@ -1,0 +1,58 @@
+using Bunit;
+using PbtASystem.Services;
+using Xunit;
+
+namespace PbtASystem.Tests;
+
+// through the broker of mosquitto.conf: each app's FirebaseMessaging receives what another one sends
+public class MessagingTests
+{
+	static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+	static async Task<(TestApp, IRenderedComponent<App>)> OpenConnected(string mail, string path)
+	{
+		var browser = new FakeBrowser();
+		browser.Ready(mail: mail);
+		var app = new TestApp(browser, connectMessages: true);
+		var page = app.Open(path);
+		page.WaitForAssertion(() => Assert.True(app.Get<FirebaseData>().IsConnectorSet), Wait);
+		await app.Get<FirebaseMessaging>().CheckIfReConnnectionNeeded();
+		return (app, page);
+	}
+
+	[Fact]
+	public async Task RollsReachTheMasterScreenAndEveryApp()
+	{
+		var (masterApp, master) = await OpenConnected(FakeBrowser.MasterMail, "/Master");
+		var (playerApp, player) = await OpenConnected("lucia@pbta.local", "/");
+		using (masterApp)
+		using (playerApp)
+		{
+			player.Click("Ficha");
+			player.Click("2d6", "button");
+			master.WaitForAssertion(() => Assert.Contains($"{FakeBrowser.Player.Name} : Tirada de 2d6", master.Find(".LogItem").TextContent), Wait);
+			var roll = master.Find(".LogItem").TextContent;
+			Assert.Matches(@"[1-6] \+ [1-6] = \d+", roll);
+			Assert.Contains(master.Find(".RolledValue").TextContent, roll);
+			player.WaitForAssertion(() => Assert.Contains($"{FakeBrowser.Player.Name}: Tirada de 2d6 =", player.Find(".blazored-toast-message").TextContent), Wait);
+
+			player.Click("Movimientos");
+			player.WaitForElements("button.btn-sm")[0].Click();
+			master.WaitForAssertion(() => Assert.Equal(2, master.FindAll(".LogItem").Count), Wait);
+			Assert.Single(master.FindAll(".LastMove .RolledBand"));
+		}
+	}
+
+	[Fact]
+	public async Task TestMessageShowsInEveryApp()
+	{
+		var (otherApp, other) = await OpenConnected(FakeBrowser.MasterMail, "/");
+		var (playerApp, player) = await OpenConnected("lucia@pbta.local", "/");
+		using (otherApp)
+		using (playerApp)
+		{
+			player.Click("TestMessg");
+			other.WaitForAssertion(() => Assert.Contains($"{FakeBrowser.Player.Name}: Mensaje de prueba", other.Markup), Wait);
+		}
+	}
+}
