@@ -159,7 +159,11 @@ public static class MarkupExtensions
 {
 	// clicks the element whose own text is the given one, as a player does, once the page shows it
 	public static void Click(this IRenderedComponent<IComponent> page, string text, string selector = "div, button, i, a, h1, li, span") =>
-		page.WaitForAssertion(() => page.FindAll(selector).Last(e => string.Join(" ", e.TextContent.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)) == text).Click());
+		page.WaitForAssertion(() => page.FindAll(selector).Last(e => e.Text() == text).Click());
+
+	// the element's text as a reader sees it: words apart by one space
+	public static string Text(this AngleSharp.Dom.IElement element) =>
+		string.Join(" ", element.TextContent.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 
 	public static void Type(this IRenderedComponent<IComponent> page, string selector, string value) =>
 		page.WaitForAssertion(() => page.Find(selector).Change(value));

@@ -72,6 +72,7 @@ namespace PbtASystem.Services
 				Local = local;
 			}
 			await LoadDefaultCharacter();
+			CurrentCharacter ??= AllCharacters.Find(x => x.ID == PlayerCharacter.ID);
 		}
 
 		public async Task ForceDataRefresh()
@@ -101,16 +102,16 @@ namespace PbtASystem.Services
 			var character = AllCharacters.Find(x => x.ID == id);
 			if (character != null)
 			{
-				await SetPlayerCharacter(character);
+				PlayerCharacter = character;
+				CurrentPlayerSheet = character.SheetID.IsNotZero() ? await GetCharacterSheetByID(character.SheetID.Value) ?? new() : new();
 			}
 		}
 
 		internal async Task SetPlayerCharacter(Character character)
 		{
-			PlayerCharacter = character;
-			CurrentCharacter = character;
 			await Storage.SetItemAsync(DefaultCharacterKey, character.ID);
-			CurrentPlayerSheet = character.SheetID.IsNotZero() ? await GetCharacterSheetByID(character.SheetID.Value) ?? new() : new();
+			CurrentCharacter = character;
+			await LoadDefaultCharacter();
 		}
 
 		public async Task ClearDefaultCharacter()

@@ -1,0 +1,210 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using PbtASystem.PbtASupport;
+using PbtASystem.Services;
+using Xunit;
+
+namespace PbtASystem.Tests;
+
+public class CampaignTests
+{
+	static (FakeBrowser, IRenderedComponent<App>, TestApp) OpenCampaign(string mail = "lucia@pbta.local")
+	{
+		var browser = new FakeBrowser();
+		browser.Ready(mail: mail);
+		browser.Put("images", FakeBrowser.Other.ID, new { Data = "data:image/png;base64,TUFSQ08=" });
+		var app = new TestApp(browser);
+		var page = app.Open();
+		page.Click("Campaña");
+		return (browser, page, app);
+	}
+
+	[Fact]
+	public void PickCharacterThenFactionThenBack()
+	{
+		var (_, page, app) = OpenCampaign();
+		using (app)
+		{
+			page.Click(FakeBrowser.Other.Name, "div.ms-3");
+			page.WaitForAssertion(() => Assert.NotNull(page.Find("img[src='data:image/png;base64,TUFSQ08=']")));
+			Assert.Equal(FakeBrowser.Other.Name, page.Find(".NameDiv").TextContent);
+			Assert.Contains("Deudas a cobrar", page.Markup);
+			Assert.Equal($"{FakeBrowser.Debt.Amount} {FakeBrowser.Player.Name} {FakeBrowser.Debt.Reason}", page.Find(".DebtsColmns.d-sm-block").Text());
+
+			page.Click(FakeBrowser.Faction.Name, "div.fw-bold");
+			Assert.Equal(FakeBrowser.Faction.Name, page.Find(".Title").TextContent);
+			page.FindAll(".bi-square")[1].Click();
+			Assert.Equal(2, app.Get<FirebaseData>().CurrentFaction.StrengthTemp);
+			Assert.Equal(2, page.FindAll(".bi-x-square").Count);
+
+			page.Find("img[src='imgs/Icons/Back.svg']").Click();
+			Assert.Null(app.Get<FirebaseData>().CurrentFaction);
+			Assert.Empty(page.FindAll(".Title"));
+		}
+	}
+
+	[Fact]
+	public void EditCharacterSubmitStoresDismissRestores()
+	{
+		var (browser, page, app) = OpenCampaign();
+		using (app)
+		{
+			page.Find(".bi-pencil").Click();
+			page.Find("input").Change("Lucía la Roja");
+			page.FindAll("input[type=checkbox]")[0].Change(true);
+			page.FindAll("textarea")[0].Change("Pelo rojo");
+			page.Find(".bi-check-square").Click();
+			var stored = browser.Get<Character>("characters", FakeBrowser.Player.ID);
+			Assert.Equal(("Lucía la Roja", true, "Pelo rojo"), (stored.Name, stored.IsDead, stored.Aspecto));
+			page.WaitForAssertion(() => Assert.Equal("Lucía la Roja", page.Find(".NameDiv").TextContent));
+
+			page.Find(".bi-pencil").Click();
+			page.Find("input").Change("Otra");
+			page.FindAll("input[type=checkbox]")[1].Change(true);
+			page.Find(".bi-x-square").Click();
+			stored = browser.Get<Character>("characters", FakeBrowser.Player.ID);
+			Assert.Equal(("Lucía la Roja", false), (stored.Name, stored.IsNPC));
+			page.WaitForAssertion(() => Assert.Equal("Lucía la Roja", page.Find(".NameDiv").TextContent));
+		}
+	}
+
+	[Fact]
+	public void EditFactionCyclesStatusSubmitStoresDismissRestores()
+	{
+		var (browser, page, app) = OpenCampaign();
+		using (app)
+		{
+			page.Click(FakeBrowser.Faction.Name, "div.fw-bold");
+			page.Find("img.EditButton[src='imgs/Icons/Edit.svg']").Click();
+			page.Find("img[src='imgs/Icons/EqualCircle.svg']").Click();
+			page.Find("img[src='imgs/Icons/UpCircle.svg']").Click();
+			page.Find("img[src='imgs/Icons/DownCircle.svg']").Click();
+			page.Find("img[src='imgs/Icons/EqualCircle.svg']").Click();
+			page.FindAll("input")[0].Change("Los Cuervos Negros");
+			page.Find("input[type=number]").Change("4");
+			page.Find(".bi-check-square").Click();
+			var stored = browser.Get<Faction>("factions", FakeBrowser.Faction.ID);
+			Assert.Equal(("Los Cuervos Negros", 4, FactionStatuses.Creciendo), (stored.Name, stored.Strength, stored.Status));
+			page.WaitForAssertion(() => Assert.Equal("Los Cuervos Negros", page.Find(".Title").TextContent));
+
+			page.Find("img.EditButton[src='imgs/Icons/Edit.svg']").Click();
+			page.FindAll("input")[0].Change("Nadie");
+			page.Find(".bi-x-square").Click();
+			Assert.Equal("Los Cuervos Negros", page.Find(".Title").TextContent);
+			Assert.Equal("Los Cuervos Negros", browser.Get<Faction>("factions", FakeBrowser.Faction.ID).Name);
+		}
+	}
+
+	[Fact]
+	public void AddEditAndCancelDebts()
+	{
+		var (browser, page, app) = OpenCampaign();
+		using (app)
+		{
+			var data = app.Get<FirebaseData>();
+			page.FindAll(".AddDebtButton")[0].Click();
+			var toPay = data.AllDebts.Single(d => d.PayingID == FakeBrowser.Player.ID && d.ReceivingID == Guid.Empty);
+			page.Click($"1 Nadie {toPay.Reason}", "div.d-flex.gap-2");
+			page.Find(".TheOther").Click();
+			page.Click(FakeBrowser.Npc.Name, "button");
+			page.Find("textarea").Change("Me salvó la vida");
+			page.Find(".bi-dash-square").Click();
+			page.Find(".bi-dash-square").Click();
+			page.Find(".bi-check-square").Click();
+			var stored = browser.Get<Debt>("debts", toPay.ID);
+			Assert.Equal((FakeBrowser.Npc.ID, "Me salvó la vida", 0), (stored.ReceivingID, stored.Reason, stored.Amount));
+			Assert.Contains($"0 {FakeBrowser.Npc.Name} Me salvó la vida", page.Find(".DebtsColmns").Text());
+
+			page.FindAll(".AddDebtButton")[1].Click();
+			var toCollect = data.AllDebts.Single(d => d.ReceivingID == FakeBrowser.Player.ID && d.PayingID == Guid.Empty);
+			page.Click($"1 Nadie {toCollect.Reason}", "div.d-flex.gap-2");
+			page.Find("textarea").Change("Otra cosa");
+			page.Find(".bi-plus-square.PanelButton").Click();
+			page.Find(".bi-x-square").Click();
+			stored = browser.Get<Debt>("debts", toCollect.ID);
+			Assert.Equal(("Escriba aquí el motivo", 1), (stored.Reason, stored.Amount));
+			Assert.DoesNotContain("Otra cosa", page.Markup);
+		}
+	}
+
+	[Fact]
+	public void DeleteCharacterOnlyAfterConfirming()
+	{
+		var (browser, page, app) = OpenCampaign();
+		using (app)
+		{
+			page.Click(FakeBrowser.Other.Name, "div.ms-3");
+			page.Find(".bi-trash").ParentElement.Click();
+			page.Click("Cancelar", "button");
+			Assert.NotNull(browser.Get<Character>("characters", FakeBrowser.Other.ID));
+			Assert.Equal(FakeBrowser.Other.Name, page.Find(".NameDiv").TextContent);
+
+			page.Find(".bi-trash").ParentElement.Click();
+			page.Click($"Borrar a {FakeBrowser.Other.Name}", "button");
+			page.WaitForAssertion(() => Assert.Null(browser.Get<Character>("characters", FakeBrowser.Other.ID)));
+			Assert.DoesNotContain(app.Get<FirebaseData>().AllCharacters, c => c.ID == FakeBrowser.Other.ID);
+			page.WaitForAssertion(() => Assert.DoesNotContain(FakeBrowser.Other.Name, page.Markup));
+		}
+	}
+
+	[Fact]
+	public void ManageDebtsOpensTheCampaignOnThePlayer()
+	{
+		var (_, page, app) = OpenCampaign();
+		using (app)
+		{
+			page.Click(FakeBrowser.Other.Name, "div.ms-3");
+			page.Click("Movimientos");
+			page.Click("Deuda");
+			page.Click("Gestionar deudas", "button");
+			page.WaitForAssertion(() => Assert.Equal(FakeBrowser.Player.Name, page.Find(".NameDiv").TextContent));
+		}
+	}
+}
+
+public class MasterTests
+{
+	[Fact]
+	public void MovesAndPrinciplesCycleTheirUsage()
+	{
+		using var app = new TestApp();
+		var page = app.Open("/Master");
+		var move = "Pon en peligro a alguien";
+		page.Click(move, "div");
+		Assert.Equal(move, page.Find("div.Used1").TextContent);
+		page.Click(move, "div");
+		Assert.Equal(move, page.Find("div.Used2").TextContent);
+		page.Click(move, "div");
+		Assert.Contains(page.FindAll("div.Used0"), e => e.TextContent == move);
+
+		var principle = "Hazte admirador de los personajes jugadores";
+		page.Click(principle, "div");
+		page.Click(principle, "div");
+		Assert.Contains(page.FindAll("div.Used0"), e => e.TextContent == principle);
+	}
+
+	[Fact]
+	public void NewClockIsEditedSavedAndShownOnMaster()
+	{
+		var browser = new FakeBrowser();
+		browser.Ready(mail: FakeBrowser.MasterMail);
+		using var app = new TestApp(browser);
+		var page = app.Open();
+		page.WaitForAssertion(() => Assert.True(app.Get<FirebaseData>().IsCharacterSheetReady));
+		app.Get<NavigationManager>().NavigateTo("/Master");
+		page.Click("Añadir reloj", "button");
+		page.WaitForElements(".ClockEntry", 9);
+		page.Find("input").Change("La guerra de bandas");
+		page.FindAll("textarea")[0].Change("Rumores en el puerto");
+		page.FindAll(".ClockNumber")[2].Click();
+		Assert.Contains("active", page.FindAll(".ClockEntry")[2].ClassName);
+		Assert.Contains("Old", page.FindAll(".ClockEntry")[0].ClassName);
+		page.Find("img[src='imgs/Icons/Close.svg']").Click();
+		page.Click("Cerrar reloj", "button");
+
+		var chronicle = browser.Get<Chronicle>("chronicles", FakeBrowser.Settings["Chronicle"]);
+		var clock = Assert.Single(chronicle.Clocks);
+		Assert.Equal(("La guerra de bandas", "Rumores en el puerto", 2), (clock.Title, clock.Event1, clock.Value));
+		page.WaitForAssertion(() => Assert.Contains("La guerra de bandas", page.Find(".MasterContainer").TextContent));
+	}
+}
