@@ -34,7 +34,7 @@ namespace PbtASystem.Pages
 		}
 		protected override void OnAfterRender(bool firstRender)
 		{
-			if (Data64 == "")
+			if (firstRender && Data64 == "")
 			{
 				RetrieveImage();
 			}
