@@ -55,4 +55,17 @@ public class MessagingTests
 			other.WaitForAssertion(() => Assert.Contains($"{FakeBrowser.Player.Name}: Mensaje de prueba", other.Markup), Wait);
 		}
 	}
+
+	[Fact]
+	public void WithoutBrokerARollSaysSoAndTheSheetStays()
+	{
+		var browser = new FakeBrowser();
+		browser.Ready();
+		using var app = new TestApp(browser);
+		var page = app.Open();
+		page.Click("Ficha");
+		page.Click("2d6", "button");
+		page.WaitForAssertion(() => Assert.Contains("No se pudo conectar con el servidor de mensajes", page.Markup));
+		Assert.Contains("CORRUPCIÓN", page.Markup);
+	}
 }

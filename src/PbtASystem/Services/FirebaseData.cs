@@ -131,11 +131,11 @@ namespace PbtASystem.Services
 
 		public Task StoreCharacterSheet(PlayerSheet sheet) => SetDocument("sheets", sheet.ID.ToString(), sheet);
 
-		public Task StoreCharacter(Character character) => StoreListed(AllCharacters, "characters", character.ID, character, x => x.ID == character.ID);
+		public Task StoreCharacter(Character character) => StoreListed(AllCharacters, "characters", character, x => x.ID);
 
-		public Task StoreFaction(Faction faction) => StoreListed(AllFactions, "factions", faction.ID, faction, x => x.ID == faction.ID);
+		public Task StoreFaction(Faction faction) => StoreListed(AllFactions, "factions", faction, x => x.ID);
 
-		public Task StoreDebt(Debt debt) => StoreListed(AllDebts, "debts", debt.ID, debt, x => x.ID == debt.ID);
+		public Task StoreDebt(Debt debt) => StoreListed(AllDebts, "debts", debt, x => x.ID);
 
 		public async Task StoreChronicle()
 		{
@@ -160,10 +160,10 @@ namespace PbtASystem.Services
 			return image?.GetValueOrDefault("Data") ?? "";
 		}
 
-		private async Task StoreListed<T>(List<T> list, string collection, Guid id, T item, Predicate<T> isSame)
+		private async Task StoreListed<T>(List<T> list, string collection, T item, Func<T, Guid> idOf)
 		{
-			await SetDocument(collection, id.ToString(), item);
-			var index = list.FindIndex(isSame);
+			await SetDocument(collection, idOf(item).ToString(), item);
+			var index = list.FindIndex(x => idOf(x) == idOf(item));
 			if (index < 0) list.Add(item); else list[index] = item;
 			await Storage.SetItemAsync(LocalDataKey, Local);
 		}

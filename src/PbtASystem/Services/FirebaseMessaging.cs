@@ -68,7 +68,7 @@ namespace PbtASystem.Services
 		{
 			msg.SenderName = Data.PlayerCharacter.Name;
 			await CheckIfReConnnectionNeeded();
-			await Client.PublishStringAsync(Config["Mqtt:Topic"], JsonSerializer.Serialize(msg));
+			if (Client.IsConnected) await Client.PublishStringAsync(Config["Mqtt:Topic"], JsonSerializer.Serialize(msg));
 		}
 
 		private void Received(TextMessage msg)
