@@ -33,11 +33,11 @@ public class CampaignTests
 
 			page.Click(FakeBrowser.Faction.Name, "div.fw-bold");
 			Assert.Equal(FakeBrowser.Faction.Name, page.Find(".Title").TextContent);
-			page.FindAll(".bi-square")[1].Click();
+			page.FindAll(".bi-square")[1].Press();
 			Assert.Equal(2, app.Get<FirebaseData>().CurrentFaction.StrengthTemp);
 			Assert.Equal(2, page.FindAll(".bi-x-square").Count);
 
-			page.Find("img[src='imgs/Icons/Back.svg']").Click();
+			page.Find("img[src='imgs/Icons/Back.svg']").Press();
 			Assert.Null(app.Get<FirebaseData>().CurrentFaction);
 			Assert.Empty(page.FindAll(".Title"));
 		}
@@ -49,19 +49,19 @@ public class CampaignTests
 		var (browser, page, app) = OpenCampaign();
 		using (app)
 		{
-			page.Find(".bi-pencil").Click();
-			page.Find("input").Change("Lucía la Roja");
-			page.FindAll("input[type=checkbox]")[0].Change(true);
-			page.FindAll("textarea")[0].Change("Pelo rojo");
-			page.Find(".bi-check-square").Click();
+			page.Find(".bi-pencil").Press();
+			page.Find("input").Enter("Lucía la Roja");
+			page.FindAll("input[type=checkbox]")[0].Enter(true);
+			page.FindAll("textarea")[0].Enter("Pelo rojo");
+			page.Find(".bi-check-square").Press();
 			var stored = browser.Get<Character>("characters", FakeBrowser.Player.ID);
 			Assert.Equal(("Lucía la Roja", true, "Pelo rojo"), (stored.Name, stored.IsDead, stored.Aspecto));
 			page.WaitForAssertion(() => Assert.Equal("Lucía la Roja", page.Find(".NameDiv").TextContent));
 
-			page.Find(".bi-pencil").Click();
-			page.Find("input").Change("Otra");
-			page.FindAll("input[type=checkbox]")[1].Change(true);
-			page.Find(".bi-x-square").Click();
+			page.Find(".bi-pencil").Press();
+			page.Find("input").Enter("Otra");
+			page.FindAll("input[type=checkbox]")[1].Enter(true);
+			page.Find(".bi-x-square").Press();
 			stored = browser.Get<Character>("characters", FakeBrowser.Player.ID);
 			Assert.Equal(("Lucía la Roja", false), (stored.Name, stored.IsNPC));
 			page.WaitForAssertion(() => Assert.Equal("Lucía la Roja", page.Find(".NameDiv").TextContent));
@@ -75,21 +75,21 @@ public class CampaignTests
 		using (app)
 		{
 			page.Click(FakeBrowser.Faction.Name, "div.fw-bold");
-			page.Find("img.EditButton[src='imgs/Icons/Edit.svg']").Click();
-			page.Find("img[src='imgs/Icons/EqualCircle.svg']").Click();
-			page.Find("img[src='imgs/Icons/UpCircle.svg']").Click();
-			page.Find("img[src='imgs/Icons/DownCircle.svg']").Click();
-			page.Find("img[src='imgs/Icons/EqualCircle.svg']").Click();
-			page.FindAll("input")[0].Change("Los Cuervos Negros");
-			page.Find("input[type=number]").Change("4");
-			page.Find(".bi-check-square").Click();
+			page.Find("img.EditButton[src='imgs/Icons/Edit.svg']").Press();
+			page.Find("img[src='imgs/Icons/EqualCircle.svg']").Press();
+			page.Find("img[src='imgs/Icons/UpCircle.svg']").Press();
+			page.Find("img[src='imgs/Icons/DownCircle.svg']").Press();
+			page.Find("img[src='imgs/Icons/EqualCircle.svg']").Press();
+			page.FindAll("input")[0].Enter("Los Cuervos Negros");
+			page.Find("input[type=number]").Enter("4");
+			page.Find(".bi-check-square").Press();
 			var stored = browser.Get<Faction>("factions", FakeBrowser.Faction.ID);
 			Assert.Equal(("Los Cuervos Negros", 4, FactionStatuses.Creciendo), (stored.Name, stored.Strength, stored.Status));
 			page.WaitForAssertion(() => Assert.Equal("Los Cuervos Negros", page.Find(".Title").TextContent));
 
-			page.Find("img.EditButton[src='imgs/Icons/Edit.svg']").Click();
-			page.FindAll("input")[0].Change("Nadie");
-			page.Find(".bi-x-square").Click();
+			page.Find("img.EditButton[src='imgs/Icons/Edit.svg']").Press();
+			page.FindAll("input")[0].Enter("Nadie");
+			page.Find(".bi-x-square").Press();
 			Assert.Equal("Los Cuervos Negros", page.Find(".Title").TextContent);
 			Assert.Equal("Los Cuervos Negros", browser.Get<Faction>("factions", FakeBrowser.Faction.ID).Name);
 		}
@@ -102,25 +102,25 @@ public class CampaignTests
 		using (app)
 		{
 			var data = app.Get<FirebaseData>();
-			page.FindAll(".AddDebtButton")[0].Click();
+			page.FindAll(".AddDebtButton")[0].Press();
 			var toPay = data.AllDebts.Single(d => d.PayingID == FakeBrowser.Player.ID && d.ReceivingID == Guid.Empty);
 			page.Click($"1 Nadie {toPay.Reason}", "div.d-flex.gap-2");
-			page.Find(".TheOther").Click();
+			page.Find(".TheOther").Press();
 			page.Click(FakeBrowser.Npc.Name, "button");
-			page.Find("textarea").Change("Me salvó la vida");
-			page.Find(".bi-dash-square").Click();
-			page.Find(".bi-dash-square").Click();
-			page.Find(".bi-check-square").Click();
+			page.Find("textarea").Enter("Me salvó la vida");
+			page.Find(".bi-dash-square").Press();
+			page.Find(".bi-dash-square").Press();
+			page.Find(".bi-check-square").Press();
 			var stored = browser.Get<Debt>("debts", toPay.ID);
 			Assert.Equal((FakeBrowser.Npc.ID, "Me salvó la vida", 0), (stored.ReceivingID, stored.Reason, stored.Amount));
 			Assert.Contains($"0 {FakeBrowser.Npc.Name} Me salvó la vida", page.Find(".DebtsColmns").Text());
 
-			page.FindAll(".AddDebtButton")[1].Click();
+			page.FindAll(".AddDebtButton")[1].Press();
 			var toCollect = data.AllDebts.Single(d => d.ReceivingID == FakeBrowser.Player.ID && d.PayingID == Guid.Empty);
 			page.Click($"1 Nadie {toCollect.Reason}", "div.d-flex.gap-2");
-			page.Find("textarea").Change("Otra cosa");
-			page.Find(".bi-plus-square.PanelButton").Click();
-			page.Find(".bi-x-square").Click();
+			page.Find("textarea").Enter("Otra cosa");
+			page.Find(".bi-plus-square.PanelButton").Press();
+			page.Find(".bi-x-square").Press();
 			stored = browser.Get<Debt>("debts", toCollect.ID);
 			Assert.Equal(("Escriba aquí el motivo", 1), (stored.Reason, stored.Amount));
 			Assert.DoesNotContain("Otra cosa", page.Markup);
@@ -134,12 +134,12 @@ public class CampaignTests
 		using (app)
 		{
 			page.Click(FakeBrowser.Other.Name, "div.ms-3");
-			page.Find(".bi-trash").ParentElement.Click();
+			page.Find(".bi-trash").ParentElement.Press();
 			page.Click("Cancelar", "button");
 			Assert.NotNull(browser.Get<Character>("characters", FakeBrowser.Other.ID));
 			Assert.Equal(FakeBrowser.Other.Name, page.Find(".NameDiv").TextContent);
 
-			page.Find(".bi-trash").ParentElement.Click();
+			page.Find(".bi-trash").ParentElement.Press();
 			page.Click($"Borrar a {FakeBrowser.Other.Name}", "button");
 			page.WaitForAssertion(() => Assert.Null(browser.Get<Character>("characters", FakeBrowser.Other.ID)));
 			Assert.DoesNotContain(app.Get<FirebaseData>().AllCharacters, c => c.ID == FakeBrowser.Other.ID);
@@ -194,12 +194,12 @@ public class MasterTests
 		app.Get<NavigationManager>().NavigateTo("/Master");
 		page.Click("Añadir reloj", "button");
 		page.WaitForElements(".ClockEntry", 9);
-		page.Find("input").Change("La guerra de bandas");
-		page.FindAll("textarea")[0].Change("Rumores en el puerto");
-		page.FindAll(".ClockNumber")[2].Click();
+		page.Find("input").Enter("La guerra de bandas");
+		page.FindAll("textarea")[0].Enter("Rumores en el puerto");
+		page.FindAll(".ClockNumber")[2].Press();
 		Assert.Contains("active", page.FindAll(".ClockEntry")[2].ClassName);
 		Assert.Contains("Old", page.FindAll(".ClockEntry")[0].ClassName);
-		page.Find("img[src='imgs/Icons/Close.svg']").Click();
+		page.Find("img[src='imgs/Icons/Close.svg']").Press();
 		page.Click("Cerrar reloj", "button");
 
 		var chronicle = browser.Get<Chronicle>("chronicles", FakeBrowser.Settings["Chronicle"]);

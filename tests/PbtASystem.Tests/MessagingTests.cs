@@ -9,22 +9,22 @@ public class MessagingTests
 {
 	static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-	static async Task<(TestApp, IRenderedComponent<App>)> OpenConnected(string mail, string path)
+	static (TestApp, IRenderedComponent<App>) OpenConnected(string mail, string path)
 	{
 		var browser = new FakeBrowser();
 		browser.Ready(mail: mail);
 		var app = new TestApp(browser, connectMessages: true);
 		var page = app.Open(path);
 		page.WaitForAssertion(() => Assert.True(app.Get<FirebaseData>().IsConnectorSet), Wait);
-		await app.Get<FirebaseMessaging>().CheckIfReConnnectionNeeded();
+		Assert.True(app.Get<FirebaseMessaging>().CheckIfReConnnectionNeeded().Wait(Wait));
 		return (app, page);
 	}
 
 	[Fact]
-	public async Task RollsReachTheMasterScreenAndEveryApp()
+	public void RollsReachTheMasterScreenAndEveryApp()
 	{
-		var (masterApp, master) = await OpenConnected(FakeBrowser.MasterMail, "/Master");
-		var (playerApp, player) = await OpenConnected("lucia@pbta.local", "/");
+		var (masterApp, master) = OpenConnected(FakeBrowser.MasterMail, "/Master");
+		var (playerApp, player) = OpenConnected("lucia@pbta.local", "/");
 		using (masterApp)
 		using (playerApp)
 		{
@@ -37,17 +37,17 @@ public class MessagingTests
 			player.WaitForAssertion(() => Assert.Contains($"{FakeBrowser.Player.Name}: Tirada de 2d6 =", player.Find(".blazored-toast-message").TextContent), Wait);
 
 			player.Click("Movimientos");
-			player.WaitForElements("button.btn-sm")[0].Click();
+			player.WaitForElements("button.btn-sm")[0].Press();
 			master.WaitForAssertion(() => Assert.Equal(2, master.FindAll(".LogItem").Count), Wait);
 			Assert.Single(master.FindAll(".LastMove .RolledBand"));
 		}
 	}
 
 	[Fact]
-	public async Task TestMessageShowsInEveryApp()
+	public void TestMessageShowsInEveryApp()
 	{
-		var (otherApp, other) = await OpenConnected(FakeBrowser.MasterMail, "/");
-		var (playerApp, player) = await OpenConnected("lucia@pbta.local", "/");
+		var (otherApp, other) = OpenConnected(FakeBrowser.MasterMail, "/");
+		var (playerApp, player) = OpenConnected("lucia@pbta.local", "/");
 		using (otherApp)
 		using (playerApp)
 		{

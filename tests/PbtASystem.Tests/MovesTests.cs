@@ -71,7 +71,7 @@ public class MovesTests
 			Assert.Contains("Magia de magos", page.Markup);
 			Assert.Contains("Magia de Hadas", page.Markup);
 
-			var toggle = () => page.FindAll("#accordionFlushExample .Darker.p-2").First(m => m.TextContent.Contains(title)).QuerySelector("i.bi").Click();
+			var toggle = () => page.FindAll("#accordionFlushExample .Darker.p-2").First(m => m.TextContent.Contains(title)).QuerySelector("i.bi").Press();
 			toggle();
 			var stored = browser.Get<PlayerSheet>("sheets", sheet.ID);
 			Assert.Contains(id, stored.SelectedArchetypeMoves.Concat(stored.SelectedCorruptionMoves));

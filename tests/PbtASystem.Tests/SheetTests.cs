@@ -27,25 +27,25 @@ public class SheetTests
 		var (browser, sheet, page, app) = OpenSheet();
 		using (app)
 		{
-			page.WaitForElements("img[src^='imgs/Icons/Skull_']")[0].Click();
+			page.WaitForElements("img[src^='imgs/Icons/Skull_']")[0].Press();
 			Assert.Equal(1, Stored(browser, sheet).Corruption);
 			Assert.Single(page.FindAll("img[src='imgs/Icons/Skull_YES.png']"));
-			page.FindAll("img[src^='imgs/Icons/Skull_']")[0].Click();
+			page.FindAll("img[src^='imgs/Icons/Skull_']")[0].Press();
 			Assert.Equal(0, Stored(browser, sheet).Corruption);
 
-			page.FindAll(".Wound")[0].Click();
-			page.FindAll(".Wound")[1].Click();
+			page.FindAll(".Wound")[0].Press();
+			page.FindAll(".Wound")[1].Press();
 			Assert.Equal(2, Stored(browser, sheet).Damage);
 			Assert.Equal(2, page.FindAll(".WoundMark").Count);
 
-			page.Find(".ArmorContainer").Click();
+			page.Find(".ArmorContainer").Press();
 			Assert.Single(page.FindAll(".FullScreenModal:not(.HideModal)"));
-			page.Find("img[src='imgs/Icons/Up.svg']").Click();
-			page.Find("img[src='imgs/Icons/Up.svg']").Click();
-			page.Find("img[src='imgs/Icons/Down.svg']").Click();
+			page.Find("img[src='imgs/Icons/Up.svg']").Press();
+			page.Find("img[src='imgs/Icons/Up.svg']").Press();
+			page.Find("img[src='imgs/Icons/Down.svg']").Press();
 			Assert.Equal(1, Stored(browser, sheet).Armor);
 
-			page.FindAll(".bi-plus-square")[0].Click();
+			page.FindAll(".bi-plus-square")[0].Press();
 			Assert.Equal(1, Stored(browser, sheet).Stats[USAttributes.Blood]);
 		}
 	}
@@ -56,8 +56,8 @@ public class SheetTests
 		var (browser, sheet, page, app) = OpenSheet();
 		using (app)
 		{
-			page.FindAll(".Wound")[0].Click();
-			page.Find("img[src='imgs/Icons/Knife.png']").Click();
+			page.FindAll(".Wound")[0].Press();
+			page.Find("img[src='imgs/Icons/Knife.png']").Press();
 			page.Click("+ Rebentado(-1 sangre)", "button");
 			var stored = Stored(browser, sheet);
 			Assert.True(stored.IsBloodScarUsed);
@@ -65,7 +65,7 @@ public class SheetTests
 			Assert.Equal(0, stored.Damage);
 			Assert.Contains("Se ha marcado la cicatriz", page.Markup);
 
-			page.Find("img[src='imgs/Icons/Knife.png']").Click();
+			page.Find("img[src='imgs/Icons/Knife.png']").Press();
 			page.Click("Quitar Rebentado(+1 sangre)", "button");
 			stored = Stored(browser, sheet);
 			Assert.False(stored.IsBloodScarUsed);
@@ -80,9 +80,9 @@ public class SheetTests
 		using (app)
 		{
 			page.Click("Tu alimentación", "button");
-			page.Find("img[src='imgs/Icons/Edit.svg']").Click();
-			page.Find("textarea").Change("Sangre de ratas, por ahora.");
-			page.Find("img[src='imgs/Icons/Save.svg']").Click();
+			page.Find("img[src='imgs/Icons/Edit.svg']").Press();
+			page.Find("textarea").Enter("Sangre de ratas, por ahora.");
+			page.Find("img[src='imgs/Icons/Save.svg']").Press();
 			Assert.Equal("Sangre de ratas, por ahora.", Stored(browser, sheet).ArchetypeUniqueBody1);
 			Assert.Contains("Sangre de ratas, por ahora.", page.Markup);
 		}
@@ -101,7 +101,7 @@ public class SheetTests
 
 			for (int i = 0; i < 5; i++)
 			{
-				page.FindAll("div[blazor\\:onclick]").Where(d => d.TextContent.Trim() == PlayerSheet.NormalAdvanceTexts[i]).First().Click();
+				page.FindAll("div[blazor\\:onclick]").Where(d => d.TextContent.Trim() == PlayerSheet.NormalAdvanceTexts[i]).First().Press();
 			}
 			page.Click(PlayerSheet.ExtraAdvanceTexts[0], "div");
 			var stored = Stored(browser, sheet);

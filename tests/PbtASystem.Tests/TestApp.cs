@@ -64,12 +64,17 @@ public class FakeBrowser
 // The app as Program.cs builds it, over a FakeBrowser that answers the JS calls of Firebase.js and of localStorage.
 public class TestApp : BunitContext
 {
+	// the app the running test opened last: its clicks wait for its renderer
+	public static readonly AsyncLocal<TestApp> Current = new();
 	public readonly FakeBrowser Browser;
+	private readonly bool ConnectMessages;
 	private DotNetObjectReference<FirebaseAuth> AuthReference;
 
 	public TestApp(FakeBrowser browser = null, bool connectMessages = false)
 	{
 		Browser = browser ?? new FakeBrowser();
+		ConnectMessages = connectMessages;
+		Current.Value = this;
 		Services.AddSingleton(FakeBrowser.Settings);
 		Services.AddScoped(sp => new HttpClient());
 		Services.AddBlazoredToast();
@@ -82,8 +87,8 @@ public class TestApp : BunitContext
 		Services.AddScoped<USMovesService>();
 		if (!connectMessages)
 		{
-			// no broker: the messaging client stays unconnected (its tests connect it)
-			Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["Chronicle"] = FakeBrowser.Settings["Chronicle"], ["Mqtt:Uri"] = "ws://127.0.0.1:1", ["Mqtt:Topic"] = "none" }).Build());
+			// no broker: the messaging client fails to connect at once (its own tests connect it)
+			Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["Chronicle"] = FakeBrowser.Settings["Chronicle"], ["Mqtt:Uri"] = "none", ["Mqtt:Topic"] = "none" }).Build());
 		}
 		JSInterop.Mode = JSRuntimeMode.Loose;
 		Answer(JSInterop, "localStorage.getItem", a => Browser.LocalStorage.GetValueOrDefault((string)a[0]));
@@ -126,7 +131,13 @@ public class TestApp : BunitContext
 	public IRenderedComponent<App> Open(string path = "/")
 	{
 		Services.GetRequiredService<NavigationManager>().NavigateTo(path);
-		return Render<App>();
+		var app = Render<App>();
+		if (!ConnectMessages)
+		{
+			// the failed connection answers from another thread: wait for it before the test clicks
+			app.WaitForState(() => app.Markup.Contains("No se pudo conectar con el servidor de mensajes"));
+		}
+		return app;
 	}
 
 	private static void Answer<T>(BunitJSInterop js, string identifier, Func<IReadOnlyList<object>, T> reply) =>
@@ -158,13 +169,28 @@ public class TestApp : BunitContext
 public static class MarkupExtensions
 {
 	// clicks the element whose own text is the given one, as a player does, once the page shows it
-	public static void Click(this IRenderedComponent<IComponent> page, string text, string selector = "div, button, i, a, h1, li, span") =>
-		page.WaitForAssertion(() => page.FindAll(selector).Last(e => e.Text() == text).Click());
+	public static void Click(this IRenderedComponent<IComponent> page, string text, string selector = "div, button, i, a, h1, li, span")
+	{
+		AngleSharp.Dom.IElement target = null;
+		page.WaitForAssertion(() => target = page.FindAll(selector).Last(e => e.Text() == text));
+		target.Press();
+	}
 
 	// the element's text as a reader sees it: words apart by one space
 	public static string Text(this AngleSharp.Dom.IElement element) =>
 		string.Join(" ", element.TextContent.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 
 	public static void Type(this IRenderedComponent<IComponent> page, string selector, string value) =>
-		page.WaitForAssertion(() => page.Find(selector).Change(value));
+		page.WaitForElement(selector).Enter(value);
+
+	// a click or a change is handled before the test goes on, as a player waits for the screen (a handler that waits on a dialog waits on)
+	public static void Press(this AngleSharp.Dom.IElement element) => Settle(element.ClickAsync(new()));
+
+	public static void Enter(this AngleSharp.Dom.IElement element, object value) => Settle(element.ChangeAsync(new ChangeEventArgs { Value = value }));
+
+	private static void Settle(Task handled)
+	{
+		TestApp.Current.Value.Renderer.Dispatcher.InvokeAsync(() => { }).Wait();
+		if (handled.IsFaulted) handled.Wait();
+	}
 }
