@@ -132,6 +132,8 @@ public class AccountTests
 		page.WaitForAssertion(() => Assert.Equal(isMaster, page.FindAll("a[href=Master]").Count == 1));
 		Assert.Equal(isMaster, app.Get<FirebaseAuth>().IsMaster);
 		Assert.Equal(!isMaster, page.Markup.Contains("No, you are not"));
+		page.Click("LogOut");
+		page.WaitForAssertion(() => Assert.Empty(page.FindAll("a[href=Master]")));
 	}
 
 	[Fact]

@@ -20,14 +20,16 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public void PickCharacterThenFactionThenBack()
+	public async Task PickCharacterThenFactionThenBack()
 	{
-		var (_, page, app) = OpenCampaign();
+		var (browser, page, app) = OpenCampaign();
 		using (app)
 		{
+			Assert.Equal(FakeBrowser.Faction.Name, page.Find(".CharacterEntryLine").TextContent);
 			page.Click(FakeBrowser.Other.Name, "div.ms-3");
 			page.WaitForAssertion(() => Assert.NotNull(page.Find("img[src='data:image/png;base64,TUFSQ08=']")));
 			Assert.Equal(FakeBrowser.Other.Name, page.Find(".NameDiv").TextContent);
+			Assert.Equal("autonomo", page.Find(".CharacterEntryLine").TextContent);
 			Assert.Contains("Deudas a cobrar", page.Markup);
 			Assert.Equal($"{FakeBrowser.Debt.Amount} {FakeBrowser.Player.Name} {FakeBrowser.Debt.Reason}", page.Find(".DebtsColmns.d-sm-block").Text());
 
@@ -36,6 +38,11 @@ public class CampaignTests
 			page.FindAll(".bi-square")[1].Press();
 			Assert.Equal(2, app.Get<FirebaseData>().CurrentFaction.StrengthTemp);
 			Assert.Equal(2, page.FindAll(".bi-x-square").Count);
+			var other = new Faction { Name = "Hijos del Umbral", Circle = Circles.Velo };
+			await app.Get<FirebaseData>().StoreFaction(other);
+			page.Click(other.Name, "div.fw-bold");
+			Assert.Equal(other.Name, page.Find(".Title").TextContent);
+			Assert.Empty(page.FindAll(".bi-x-square"));
 
 			page.Find("img[src='imgs/Icons/Back.svg']").Press();
 			Assert.Null(app.Get<FirebaseData>().CurrentFaction);
@@ -57,6 +64,7 @@ public class CampaignTests
 			var stored = browser.Get<Character>("characters", FakeBrowser.Player.ID);
 			Assert.Equal(("Lucía la Roja", true, "Pelo rojo"), (stored.Name, stored.IsDead, stored.Aspecto));
 			page.WaitForAssertion(() => Assert.Equal("Lucía la Roja", page.Find(".NameDiv").TextContent));
+			Assert.Contains(page.FindAll("div.ms-3"), d => d.TextContent == "Lucía la Roja");
 
 			page.Find(".bi-pencil").Press();
 			page.Find("input").Enter("Otra");
@@ -86,12 +94,15 @@ public class CampaignTests
 			var stored = browser.Get<Faction>("factions", FakeBrowser.Faction.ID);
 			Assert.Equal(("Los Cuervos Negros", 4, FactionStatuses.Creciendo), (stored.Name, stored.Strength, stored.Status));
 			page.WaitForAssertion(() => Assert.Equal("Los Cuervos Negros", page.Find(".Title").TextContent));
+			Assert.Contains(page.FindAll("div.fw-bold"), d => d.TextContent == "Los Cuervos Negros");
 
 			page.Find("img.EditButton[src='imgs/Icons/Edit.svg']").Press();
 			page.FindAll("input")[0].Enter("Nadie");
 			page.Find(".bi-x-square").Press();
 			Assert.Equal("Los Cuervos Negros", page.Find(".Title").TextContent);
 			Assert.Equal("Los Cuervos Negros", browser.Get<Faction>("factions", FakeBrowser.Faction.ID).Name);
+			Assert.Equal("Los Cuervos Negros", app.Get<FirebaseData>().GetFaction(FakeBrowser.Faction.ID).Name);
+			Assert.DoesNotContain(page.FindAll("div.fw-bold"), d => d.TextContent == "Nadie");
 		}
 	}
 

@@ -64,12 +64,14 @@ public class SheetTests
 			Assert.Equal(-1, stored.Stats[USAttributes.Blood]);
 			Assert.Equal(0, stored.Damage);
 			Assert.Contains("Se ha marcado la cicatriz", page.Markup);
+			Assert.Equal("-1", page.FindAll("span.fw-bold")[0].TextContent);
 
 			page.Find("img[src='imgs/Icons/Knife.png']").Press();
 			page.Click("Quitar Rebentado(+1 sangre)", "button");
 			stored = Stored(browser, sheet);
 			Assert.False(stored.IsBloodScarUsed);
 			Assert.Equal(0, stored.Stats[USAttributes.Blood]);
+			Assert.Equal("0", page.FindAll("span.fw-bold")[0].TextContent);
 		}
 	}
 

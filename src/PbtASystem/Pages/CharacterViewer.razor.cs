@@ -400,6 +400,7 @@ namespace PbtASystem.Pages
                 else
                 {
                     builder.OpenComponent<FactionViewer>(253);
+                    builder.SetKey(Data.CurrentFaction);
                     builder.AddAttribute(254, "UnSelected", EventCallback.Factory.Create(this, new Func<Task>(UnSelect)));
                     builder.AddAttribute(255, "EditRequested", EventCallback.Factory.Create(this, (object _) => IsEditingFaction = true));
                     builder.CloseComponent();
@@ -487,6 +488,7 @@ namespace PbtASystem.Pages
 
             if (ch != null)
             {
+                CharFactionString = Data.GetFaction(Data.CurrentCharacter.FactionID)?.Name ?? "autonomo";
                 Image64 = await Data.getImageBase64Async();
             }
             StateHasChanged();

@@ -41,6 +41,7 @@ public partial class FactionEditor : ComponentBase
 	private async Task Dismiss()
 	{
 		Data.CurrentFaction = Backup.Duplicate();
+		await Data.StoreFaction(Data.CurrentFaction);
 		await Exit.InvokeAsync();
 	}
 

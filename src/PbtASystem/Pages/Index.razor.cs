@@ -26,6 +26,7 @@ namespace PbtASystem.Pages
 		{
 			if (firstRender)
 			{
+				Auth.UserChanged += Update;
 				await Connectors.SetConnectors(JS, Data, Auth);
 				await Data.CheckIfNeedToLoad();
 				IsLoaded = true;
@@ -33,6 +34,10 @@ namespace PbtASystem.Pages
 				await Msgs.CheckIfReConnnectionNeeded();
 			}
 		}
+
+		private void Update(object sender, string s) => InvokeAsync(StateHasChanged);
+
+		public void Dispose() => Auth.UserChanged -= Update;
 
 		private void GoToCampaign()
 		{

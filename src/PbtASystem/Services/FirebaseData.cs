@@ -46,6 +46,9 @@ namespace PbtASystem.Services
 		public Faction CurrentFaction { get; set; }
 		public Circles? CurrentCircle => CurrentFaction?.Circle;
 
+		// raised once something is stored or deleted
+		public event Action Changed;
+
 		internal void SetModule(IJSObjectReference module) => Module.TrySetResult(module);
 
 		public async Task<bool> CheckIfNeedToLoad()
@@ -129,7 +132,11 @@ namespace PbtASystem.Services
 
 		public Task StoreCharacterSheet() => StoreCharacterSheet(CurrentPlayerSheet);
 
-		public Task StoreCharacterSheet(PlayerSheet sheet) => SetDocument("sheets", sheet.ID.ToString(), sheet);
+		public async Task StoreCharacterSheet(PlayerSheet sheet)
+		{
+			await SetDocument("sheets", sheet.ID.ToString(), sheet);
+			Changed?.Invoke();
+		}
 
 		public Task StoreCharacter(Character character) => StoreListed(AllCharacters, "characters", character, x => x.ID);
 
@@ -148,6 +155,7 @@ namespace PbtASystem.Services
 			await (await Module.Task).InvokeVoidAsync("remove", "characters", character.ID.ToString());
 			AllCharacters.RemoveAll(x => x.ID == character.ID);
 			await Storage.SetItemAsync(LocalDataKey, Local);
+			Changed?.Invoke();
 			return null;
 		}
 
@@ -166,6 +174,7 @@ namespace PbtASystem.Services
 			var index = list.FindIndex(x => idOf(x) == idOf(item));
 			if (index < 0) list.Add(item); else list[index] = item;
 			await Storage.SetItemAsync(LocalDataKey, Local);
+			Changed?.Invoke();
 		}
 
 		private async Task SetDocument(string collection, string id, object document) =>
