@@ -103,6 +103,8 @@ public class AccountTests
 		using var app = new TestApp(browser);
 		var page = app.Open();
 		page.WaitForAssertion(() => Assert.Contains("Re-cargar ficha de PJ", page.Markup));
+		page.Click("Re-cargar ficha de PJ");
+		Assert.Contains("no tiene ficha asociada", page.Markup);
 		browser.Documents["sheets"][sheet.ID.ToString()] = sheetDocument;
 		page.Click("Re-cargar ficha de PJ");
 		page.WaitForAssertion(() => Assert.Contains("Force Update", page.Markup));

@@ -165,8 +165,10 @@ public class CampaignTests
 		using (app)
 		{
 			page.Click(FakeBrowser.Other.Name, "div.ms-3");
+			page.Find(".BackButton").ParentElement.Press();
 			page.Click("Movimientos");
 			page.Click("Deuda");
+			Assert.Contains($"{FakeBrowser.Debt.Amount} a {FakeBrowser.Other.Name}", page.Markup);
 			page.Click("Gestionar deudas", "button");
 			page.WaitForAssertion(() => Assert.Equal(FakeBrowser.Player.Name, page.Find(".NameDiv").TextContent));
 		}

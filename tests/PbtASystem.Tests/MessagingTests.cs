@@ -1,5 +1,7 @@
 using Bunit;
+using Microsoft.AspNetCore.Components;
 using PbtASystem.Services;
+using PbtASystem.Services.Moves;
 using Xunit;
 
 namespace PbtASystem.Tests;
@@ -9,10 +11,10 @@ public class MessagingTests
 {
 	static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-	static (TestApp, IRenderedComponent<App>) OpenConnected(string mail, string path)
+	static (TestApp, IRenderedComponent<App>) OpenConnected(string mail, string path, AvailableArchetypes archetype = AvailableArchetypes.Vamp)
 	{
 		var browser = new FakeBrowser();
-		browser.Ready(mail: mail);
+		browser.Ready(archetype, mail);
 		var app = new TestApp(browser, connectMessages: true);
 		var page = app.Open(path);
 		page.WaitForAssertion(() => Assert.True(app.Get<FirebaseData>().IsConnectorSet), Wait);
@@ -23,11 +25,14 @@ public class MessagingTests
 	[Fact]
 	public void RollsReachTheMasterScreenAndEveryApp()
 	{
-		var (masterApp, master) = OpenConnected(FakeBrowser.MasterMail, "/Master");
-		var (playerApp, player) = OpenConnected("lucia@pbta.local", "/");
+		var (masterApp, master) = OpenConnected(FakeBrowser.MasterMail, "/");
+		var (playerApp, player) = OpenConnected("lucia@pbta.local", "/", AvailableArchetypes.Fae);
 		using (masterApp)
 		using (playerApp)
 		{
+			// the master's own Vampiro sheet has shown its Liberar poder
+			master.Click("Movimientos");
+			masterApp.Get<NavigationManager>().NavigateTo("/Master");
 			player.Click("Ficha");
 			player.Click("2d6", "button");
 			master.WaitForAssertion(() => Assert.Contains($"{FakeBrowser.Player.Name} : Tirada de 2d6", master.Find(".LogItem").TextContent), Wait);
@@ -37,9 +42,14 @@ public class MessagingTests
 			player.WaitForAssertion(() => Assert.Contains($"{FakeBrowser.Player.Name}: Tirada de 2d6 =", player.Find(".blazored-toast-message").TextContent), Wait);
 
 			player.Click("Movimientos");
-			player.WaitForElements("button.btn-sm")[0].Press();
+			player.FindAll(".MovesArea .Darker.p-2").Single(m => m.TextContent.Contains("Liberar poder")).QuerySelector("button").Press();
 			master.WaitForAssertion(() => Assert.Equal(2, master.FindAll(".LogItem").Count), Wait);
 			Assert.Single(master.FindAll(".LastMove .RolledBand"));
+			Assert.DoesNotContain("Hipnotiza a alguien", master.Find(".LastMove").TextContent);
+
+			player.Click("Círculo");
+			player.Find("button.btn-sm").Press();
+			Assert.Equal("Círculo", player.Find(".PbtASystemContainer .TopMenuButtonActive").TextContent);
 		}
 	}
 

@@ -34,13 +34,19 @@ public class MovesTests
 	[Fact]
 	public void EverySectionListsItsMoves()
 	{
-		var (_, _, page, app) = OpenMoves();
+		var (browser, sheet, page, app) = OpenMoves();
 		using (app)
 		{
 			Assert.All(Titles(MovementTypes.BasicMovements), t => Assert.Contains(t, page.Markup));
 			page.Click("Liberar poder", "div.fw-bold");
 			Assert.Contains("Hipnotiza a alguien que te mire a los ojos.", page.Markup);
 			Assert.Single(page.FindAll(".bi-star-fill"));
+			page.Click("Marcar como mejorado", "button");
+			Assert.Equal(2, page.FindAll(".bi-star-fill").Count);
+			Assert.Contains(USMoveIDs.B_LiberarPoder, browser.Get<PlayerSheet>("sheets", sheet.ID).UpgradedMoves);
+			page.Click("Quitar mejora", "button");
+			Assert.Single(page.FindAll(".bi-star-fill"));
+			Assert.DoesNotContain(USMoveIDs.B_LiberarPoder, browser.Get<PlayerSheet>("sheets", sheet.ID).UpgradedMoves);
 
 			page.Click("Círculo");
 			Assert.All(Titles(MovementTypes.FactionMovement), t => Assert.Contains(t, page.Markup));

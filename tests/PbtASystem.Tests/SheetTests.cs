@@ -112,6 +112,8 @@ public class SheetTests
 
 			page.Click("Mejoras por Corrupción", "button");
 			Assert.All(PlayerSheet.CorruptionAdvanceTexts, text => Assert.Contains(text, page.Markup));
+			page.Click(PlayerSheet.CorruptionAdvanceTexts[4], "div");
+			Assert.True(Stored(browser, sheet).AdvancesCorruptionBools[4]);
 		}
 	}
 

@@ -39,6 +39,13 @@ namespace PbtASystem.Pages
 
 		public void Dispose() => Auth.UserChanged -= Update;
 
+		// PlayingMoves reads CurrentCharacter as the player's character
+		private void ShowMoves()
+		{
+			Data.CurrentCharacter = Data.PlayerCharacter;
+			Tab = Tabs.Moves;
+		}
+
 		private void GoToCampaign()
 		{
 			Data.CurrentCharacter = Data.PlayerCharacter;

@@ -444,9 +444,13 @@ public partial class Playing : ComponentBase
 
 			foreach (Advance adv in Data.CurrentPlayerSheet.AdvancesCorruptions)
 			{
+				__builder.OpenElement(309, "div");
+				__builder.AddAttribute(310, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async _ => await ToggleAdvance(adv, PbtASystem.Services.Moves.KindsOfAdvance.Corruption)));
+				__builder.AddAttribute(311, "b-yd8fvryjit");
 				__builder.OpenComponent<PbtASystem.Components.CharacterSheet.AdvanceViewer>(309);
 				__builder.AddAttribute(310, "Advance", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<PbtASystem.PbtASupport.Advance>(adv));
 				__builder.CloseComponent();
+				__builder.CloseElement();
 			}
 
 			__builder.CloseElement();

@@ -106,7 +106,7 @@ namespace PbtASystem.Services
 			if (character != null)
 			{
 				PlayerCharacter = character;
-				CurrentPlayerSheet = character.SheetID.IsNotZero() ? await GetCharacterSheetByID(character.SheetID.Value) ?? new() : new();
+				CurrentPlayerSheet = character.SheetID.IsNotZero() ? await GetCharacterSheetByID(character.SheetID.Value) : new();
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace PbtASystem.Services
 
 		public Faction? GetFaction(Guid id) => AllFactions.Find(x => x.ID == id);
 
-		public Task<PlayerSheet> GetCharacterSheetByID(Guid id) => GetDocument<PlayerSheet>("sheets", id.ToString());
+		public async Task<PlayerSheet> GetCharacterSheetByID(Guid id) => await GetDocument<PlayerSheet>("sheets", id.ToString()) ?? new();
 
 		public Task StoreCharacterSheet() => StoreCharacterSheet(CurrentPlayerSheet);
 
