@@ -22,7 +22,7 @@ public class CampaignTests
 	[Fact]
 	public async Task PickCharacterThenFactionThenBack()
 	{
-		var (browser, page, app) = OpenCampaign();
+		var (_, page, app) = OpenCampaign();
 		using (app)
 		{
 			Assert.Equal(FakeBrowser.Faction.Name, page.Find(".CharacterEntryLine").TextContent);
