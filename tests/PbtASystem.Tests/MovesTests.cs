@@ -60,6 +60,18 @@ public class MovesTests
 			Assert.Contains($"2 a {FakeBrowser.Other.Name}", page.Markup);
 			page.Click("Drama");
 			Assert.Contains(Titles(MovementTypes.DramaticMovement, AvailableArchetypes.Vamp).Single(), page.Markup);
+
+			// another player's sheet, with no improved move, shows no star of Lucía's
+			page.Click("Cuenta");
+			page.Click("Change player");
+			page.Click(FakeBrowser.Other.Name, "button");
+			page.Type("select", nameof(AvailableArchetypes.Vamp));
+			page.Click($"Crear Ficha de personaje para {FakeBrowser.Other.Name} ({AvailableArchetypes.Vamp.ToUI()})", "button");
+			page.WaitForAssertion(() => Assert.Contains($"Personaje: {FakeBrowser.Other.Name}", page.Find("div.p-4").Text()));
+			page.Click("Movimientos");
+			page.WaitForAssertion(() => Assert.Empty(page.FindAll(".bi-star-fill")));
+			page.Click("Investigar", "div.fw-bold");
+			Assert.Contains("Marcar como mejorado", page.Markup);
 		}
 	}
 

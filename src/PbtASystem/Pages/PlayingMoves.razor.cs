@@ -92,6 +92,7 @@ namespace PbtASystem.Pages
 
                 MovesOnScreen.Add(lio);
 
+                MovesOnScreen.ForEach(m => m.IsImproved = false);
                 foreach (var upgraded in Data.CurrentPlayerSheet.UpgradedMoves)
                 {
                     USMove? m = MovesOnScreen.Find(x => x.ID == upgraded);
