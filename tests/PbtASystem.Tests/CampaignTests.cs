@@ -129,12 +129,15 @@ public class CampaignTests
 			page.FindAll(".AddDebtButton")[1].Press();
 			var toCollect = data.AllDebts.Single(d => d.ReceivingID == FakeBrowser.Player.ID && d.PayingID == Guid.Empty);
 			page.Click($"1 Nadie {toCollect.Reason}", "div.d-flex.gap-2");
+			page.Find(".TheOther").Press();
+			page.Click(FakeBrowser.Npc.Name, "button");
 			page.Find("textarea").Enter("Otra cosa");
 			page.Find(".bi-plus-square.PanelButton").Press();
 			page.Find(".bi-x-square").Press();
 			stored = browser.Get<Debt>("debts", toCollect.ID);
 			Assert.Equal(("Escriba aquí el motivo", 1), (stored.Reason, stored.Amount));
 			Assert.DoesNotContain("Otra cosa", page.Markup);
+			Assert.Contains(page.FindAll(".DebtsColmns"), c => c.Text().Contains($"1 Nadie {toCollect.Reason}"));
 		}
 	}
 
@@ -219,5 +222,10 @@ public class MasterTests
 		var clock = Assert.Single(chronicle.Clocks);
 		Assert.Equal(("La guerra de bandas", "Rumores en el puerto", 2), (clock.Title, clock.Event1, clock.Value));
 		page.WaitForAssertion(() => Assert.Contains("La guerra de bandas", page.Find(".MasterContainer").TextContent));
+
+		var missing = Guid.NewGuid();
+		app.Get<NavigationManager>().NavigateTo($"/ClockViewer/{missing}");
+		page.WaitForAssertion(() => Assert.Contains($"no continene el reloj con ID {missing}", page.Markup));
+		Assert.Empty(page.FindAll(".ClockEntry"));
 	}
 }

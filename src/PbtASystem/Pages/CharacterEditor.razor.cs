@@ -29,14 +29,14 @@ namespace PbtASystem.Pages
 
 			if (Data64 == "")
 			{
-				RetrieveImage();
+				await RetrieveImage();
 			}
 		}
-		protected override void OnAfterRender(bool firstRender)
+		protected override async Task OnAfterRenderAsync(bool firstRender)
 		{
 			if (firstRender && Data64 == "")
 			{
-				RetrieveImage();
+				await RetrieveImage();
 			}
 		}
 
@@ -46,7 +46,8 @@ namespace PbtASystem.Pages
 			var format = "image/png";
 			var imageFile = await e.File.RequestImageFileAsync(format, 500, 500);
 			var buffer = new byte[imageFile.Size];
-			await imageFile.OpenReadStream(512000).ReadAsync(buffer);
+			await using var stream = imageFile.OpenReadStream(512000);
+			await stream.ReadExactlyAsync(buffer);
 			Data64 = $"data: {format};base64," + Convert.ToBase64String(buffer);
 
 			//update image
@@ -54,7 +55,7 @@ namespace PbtASystem.Pages
 
 			StateHasChanged();
 		}
-		private async void RetrieveImage()
+		private async Task RetrieveImage()
 		{
 			if (Data.IsConnectorSet)
 			{

@@ -438,7 +438,7 @@ namespace PbtASystem.Pages
             }
         }
 
-        protected override async void OnAfterRender(bool firstRender)
+        protected override async Task OnAfterRenderAsync(bool firstRender)
         {
             if (firstRender)
             {
@@ -457,7 +457,7 @@ namespace PbtASystem.Pages
             }
         }
 
-        protected override async void OnParametersSet()
+        protected override async Task OnParametersSetAsync()
         {
             if (Data.CurrentCharacter != null)
             {

@@ -126,10 +126,7 @@ namespace PbtASystem.Pages
 				Clock.Title = "Nuevo reloj";
 			}
 
-			if (Clock != null)
-			{
-				DoesClockExistsInChronicle = true;
-			}
+			DoesClockExistsInChronicle = Data.Chronicle.Clocks.Contains(Clock);
 		}
 
 		private void ChangeValue(int newValue)

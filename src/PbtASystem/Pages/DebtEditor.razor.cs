@@ -21,7 +21,7 @@ namespace PbtASystem.Pages {
 		[Inject] CharacterSelectionService Selector { get; set; }
 		[Inject] FirebaseData Data { get; set; }
 		[Inject] IToastService Toaster { get; set; }
-		[Parameter] public Debt Debt { get; set; }
+		[Parameter] public Debt Debt { get; set; } = new();
 		[Parameter] public EventCallback Exit { get; set; }
 		private PayingMode Mode = PayingMode.ToBePaid;
 		private Debt Original { get; set; } = new();
@@ -122,7 +122,7 @@ namespace PbtASystem.Pages {
 		#region Setting Up
 
 		void SetMode() {
-			if (Debt.PayingID == Data.CurrentCharacter.ID) {
+			if (Debt.PayingID == Data.CurrentCharacter?.ID) {
 				Mode = PayingMode.ToPay;
 			} else {
 				Mode = PayingMode.ToBePaid;
@@ -146,8 +146,10 @@ namespace PbtASystem.Pages {
 			StateHasChanged();
 		}
 		async Task Cancel() {
-			var s = JsonSerializer.Serialize(Original);
-			Debt = JsonSerializer.Deserialize<Debt>(s);
+			Debt.PayingID = Original.PayingID;
+			Debt.ReceivingID = Original.ReceivingID;
+			Debt.Amount = Original.Amount;
+			Debt.Reason = Original.Reason;
 			await Exit.InvokeAsync();
 		}
 		async Task Submit() {

@@ -96,6 +96,7 @@ namespace PbtASystem.Pages
 			builder.AddAttribute(6, "src", "imgs/Icons/Back.svg");
 			builder.AddAttribute(7, "class", "EditButton");
 			builder.AddAttribute(8, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, UnSelect));
+			builder.AddEventStopPropagationAttribute(8, "onclick", true);
 			builder.CloseElement();
 			builder.CloseElement();
 

@@ -11,7 +11,7 @@ using PbtASystem.Services.Moves;
 namespace PbtASystem.Pages
 {
 	[Microsoft.AspNetCore.Components.Route("/Master")]
-	public class Master : Microsoft.AspNetCore.Components.ComponentBase
+	public class Master : Microsoft.AspNetCore.Components.ComponentBase, IDisposable
 	{
 		private class MasterMovement
 		{
@@ -256,7 +256,7 @@ namespace PbtASystem.Pages
 		#endregion
 
 		#region Events
-		protected override async void OnParametersSet()
+		protected override async Task OnParametersSetAsync()
 		{
 			await Services.Connectors.SetConnectors(JS, Data, Auth);
 			await Msgs.CheckIfReConnnectionNeeded();
@@ -272,6 +272,8 @@ namespace PbtASystem.Pages
 			Log.Add(LastMoveMsg);
 			StateHasChanged();
 		}
+
+		public void Dispose() => Msgs.NewRoll -= NewRoll;
 
 		private void AddClock()
 		{

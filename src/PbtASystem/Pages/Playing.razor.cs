@@ -796,7 +796,10 @@ public partial class Playing : ComponentBase
 
 	private async Task ArmorMinus()
 	{
-		Data.CurrentPlayerSheet.Armor -= 1;
+		if (Data.CurrentPlayerSheet.Armor > 0)
+		{
+			Data.CurrentPlayerSheet.Armor -= 1;
+		}
 		await Data.StoreCharacterSheet();
 	}
 

@@ -50,7 +50,7 @@ namespace PbtASystem.Pages
         private List<MovesPack> MovesToChooseFrom = new List<MovesPack>();
         private MovesPack SelectedPack = new MovesPack();
         bool IsSheetReady = false;
-        protected override async void OnParametersSet()
+        protected override async Task OnParametersSetAsync()
         {
             MageMagic.Moves = Moves.AllMovements.Where(mov => mov.TypeOfMovement == USMove.MovementTypes.MageMagic).ToList();
             MageMagic.Tittle = "Magia de magos";

@@ -96,7 +96,7 @@ namespace PbtASystem.Pages
 				return;
 			}
 
-			if (ErrorMessage == "")
+			if (!string.IsNullOrEmpty(ErrorMessage))
 			{
 				builder.OpenElement(9, "div");
 				builder.AddContent(10, "Something went wrong: ");
@@ -138,10 +138,17 @@ namespace PbtASystem.Pages
 
 		protected override async void OnParametersSet()
 		{
-			await Connectors.SetConnectors(JS, Data, Auth);
-			await Msgs.CheckIfReConnnectionNeeded();
+			try
+			{
+				await Connectors.SetConnectors(JS, Data, Auth);
+				await Msgs.CheckIfReConnnectionNeeded();
 
-			IsSheetReady = true;
+				IsSheetReady = true;
+			}
+			catch (Exception ex)
+			{
+				ErrorMessage = ex.Message;
+			}
 
 			StateHasChanged();
 		}
