@@ -8,7 +8,7 @@ using PbtASystem.Services;
 
 namespace PbtASystem.Pages
 {
-	[Route("/EditData.CurrentCharacter/")]
+	[Route("/EditCharacter/")]
 	public partial class CharacterEditor
 	{
 		[Inject] private IJSRuntime JS { get; set; }
