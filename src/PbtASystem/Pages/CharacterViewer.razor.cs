@@ -136,7 +136,7 @@ namespace PbtASystem.Pages
                     builder.AddAttribute(61, Scope);
                     builder.OpenElement(62, "div");
                     builder.AddAttribute(63, "class", "ImageButton");
-                    builder.AddAttribute(64, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(UnSelect)));
+                    builder.AddAttribute(64, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, UnSelect));
                     builder.AddAttribute(65, Scope);
                     builder.AddMarkupContent(66, "<i class=\"bi bi-arrow-left BackButton\" b-wk3vcocfr2></i>");
                     builder.CloseElement();
@@ -401,7 +401,7 @@ namespace PbtASystem.Pages
                 {
                     builder.OpenComponent<FactionViewer>(253);
                     builder.SetKey(Data.CurrentFaction);
-                    builder.AddAttribute(254, "UnSelected", EventCallback.Factory.Create(this, new Func<Task>(UnSelect)));
+                    builder.AddAttribute(254, "UnSelected", EventCallback.Factory.Create(this, UnSelect));
                     builder.AddAttribute(255, "EditRequested", EventCallback.Factory.Create(this, (object _) => IsEditingFaction = true));
                     builder.CloseComponent();
                 }

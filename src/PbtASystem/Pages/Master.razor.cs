@@ -123,7 +123,7 @@ namespace PbtASystem.Pages
 		string LastRollName => LastMoveMsg?.SenderName ?? "No hay ningúna tirada";
 		string LastRollTxt => LastMoveMsg?.Message ?? "";
 		int RolledValue => LastMoveMsg?.RollValue ?? 0;
-		string getLogHeader(RollMessage msg) => $"{msg.SenderName} : {Moves.GetMovement<USMoveIDs>(msg.MoveID).Tittle} ({(Moves.GetMovement<USMoveIDs>(msg.MoveID) as USMove).Roll.ToUI()})";
+		string getLogHeader(RollMessage msg) => $"{msg.SenderName} : {Moves.GetMovement<USMoveIDs>(msg.MoveID).Tittle} ({Moves.GetMovement<USMoveIDs>(msg.MoveID).Roll.ToUI()})";
 		#endregion
 
 		#region Render
@@ -268,7 +268,7 @@ namespace PbtASystem.Pages
 		private void NewRoll(object sender, RollMessage msg)
 		{
 			LastMoveMsg = msg;
-			LastMove = Moves.GetMovement<USMoveIDs>(msg.MoveID) as USMove;
+			LastMove = Moves.GetMovement<USMoveIDs>(msg.MoveID);
 			Log.Add(LastMoveMsg);
 			StateHasChanged();
 		}

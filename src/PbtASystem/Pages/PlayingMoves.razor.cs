@@ -201,7 +201,7 @@ namespace PbtASystem.Pages
             MovesToChooseFrom.Add(tmpPack);
             SelectedPack = tmpPack;
 
-            foreach (AvailableArchetypes arc in Enum.GetValues(typeof(AvailableArchetypes)).Cast<AvailableArchetypes>())
+            foreach (AvailableArchetypes arc in Enum.GetValues<AvailableArchetypes>())
             {
                 if (arc != AvailableArchetypes.None && arc != AvailableArchetypes.All)
                 {
@@ -228,7 +228,7 @@ namespace PbtASystem.Pages
             MovesToChooseFrom.Add(tmpPack);
             SelectedPack = tmpPack;
 
-            foreach (AvailableArchetypes arc in Enum.GetValues(typeof(AvailableArchetypes)).Cast<AvailableArchetypes>())
+            foreach (AvailableArchetypes arc in Enum.GetValues<AvailableArchetypes>())
             {
                 if (arc != AvailableArchetypes.None && arc != AvailableArchetypes.All)
                 {
