@@ -442,8 +442,7 @@ namespace PbtASystem.Pages
         {
             if (firstRender)
             {
-                var r = await Data.CheckIfNeedToLoad();
-                if(r)
+                if(await Data.CheckIfNeedToLoad())
                 {
                     StateHasChanged();
                 }

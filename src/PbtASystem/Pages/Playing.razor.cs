@@ -837,8 +837,7 @@ public partial class Playing : ComponentBase
 	{
 		int a = 1 + rnd.Next(6);
 		int b = 1 + rnd.Next(6);
-		int c = 0;
-		int total = a + b + c;
+		int total = a + b;
 
 
 		var msg = new RollMessage
